@@ -46,6 +46,7 @@ public class GameButtonScript : MonoBehaviour {
 		if (rand==1){
 			
 		}
+		CheckSoundOnOff();
 		
 	}
 	
@@ -169,7 +170,7 @@ public class GameButtonScript : MonoBehaviour {
 		audio.PlayOneShot(completeAudio);
 		gameManager.gameStat = GameStatus.LevelCompleted;
 		EnablePanel(panels.levelCompletedPanel);
-		// Marks the level done under a key of scene index plus level, e.g. scene 1 level 3 gives
+		// Marks the level done under a key of stage number plus level, e.g. stage 1 level 3 gives
 		// "1Level3".
 		PlayerPrefs.SetInt(gameManager.stageNo+"Level"+gameManager.levelNo,1);
 		// Unlocks the next level only when it raises the saved count and the level is below 9, so

@@ -42,7 +42,8 @@ public class GameManagerScript : MonoBehaviour {
 		}else if(levelNo >= 20 && levelNo < 30){
 			levelNo -= 20;
 		}
-		stageNo = Application.loadedLevel;
+		// Stages 1 to 3 are scenes 2 to 4, after the loading screen and the menu.
+		stageNo = Application.loadedLevel - 1;
 		noOfPassengerIn = 0;
 		levelManager.StartGame(levelNo);
 		startTime = timer;
