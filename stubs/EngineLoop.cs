@@ -88,7 +88,7 @@ namespace UnityEngine
                 if (f.GetValue(o) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField)))) continue;
                 if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
-                else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t != typeof(string))
+                else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && t != typeof(string))
                 {
                     object value = Activator.CreateInstance(t);
                     SerializedFields(value);

@@ -79,8 +79,7 @@ namespace UnityEngine
 
         static float Angle(float radians)
         {
-            float degrees = MathF.Round(radians * Mathf.Rad2Deg, 3);
-            return degrees < 0 ? degrees + 360 : degrees % 360;
+            return (MathF.Round(radians * Mathf.Rad2Deg, 3) + 360) % 360;
         }
     }
 }

@@ -91,6 +91,11 @@ public class LevelTests : Play
         Run("wait 10");
         Assert.Equal(0.5f, Find("LoadingBar").GetComponent<UnityEngine.UI.Image>().fillAmount, 1);
         Assert.Null(game.currentStop);
+        bus.eulerAngles = new Vector3(0, 90, 0);
+        Run("wait 1.1");
+        Assert.Null(game.currentStop);
+        Run("wait 0.3");
+        Assert.Same(Stop(0).transform, game.currentStop);
     }
 
     [Fact]
@@ -196,14 +201,20 @@ public class LevelTests : Play
     {
         StartLevel(0);
         CivilianCarAI car = Find("Car").GetComponent<CivilianCarAI>();
-        float[] positions = { 63.5f, 56.5f, 50f };
-        string[] seen = positions.Select(x =>
+        GameObject wall = new GameObject("Wall");
+        wall.AddComponent<BoxCollider>();
+        wall.transform.position = new Vector3(59, 0, -8);
+        // The bus before the right ray only, the left ray on the wall or on nothing; then before
+        // the left ray only; then before neither.
+        (float x, bool wall)[] cases = { (63.5f, true), (63.5f, false), (56.5f, false), (50f, false) };
+        string[] seen = cases.Select(c =>
         {
-            bus.position = new Vector3(x, 0, 0);
+            wall.SetActive(c.wall);
+            bus.position = new Vector3(c.x, 0, 0);
             Run("wait 0.02");
             return car.Objtag;
         }).ToArray();
-        Assert.Equal(new[] { "Player", "Player", "" }, seen);
+        Assert.Equal(new[] { "Player", "Player", "Player", "" }, seen);
         Assert.False(car.rayCasted);
     }
 
