@@ -122,14 +122,13 @@ namespace UnityEngine
         public bool isTrigger;
     }
 
-    /// <summary>A box along the world axes, around the transform's position plus center.</summary>
+    /// <summary>A box along the world axes, around the transform's position.</summary>
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
 
-        internal Vector3 Min { get { return transform.position + center - size / 2; } }
-        internal Vector3 Max { get { return transform.position + center + size / 2; } }
+        internal Vector3 Min { get { return transform.position - size / 2; } }
+        internal Vector3 Max { get { return transform.position + size / 2; } }
     }
 
     public class AudioClip : Object { }
