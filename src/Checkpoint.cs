@@ -56,9 +56,10 @@ public class Checkpoint : MonoBehaviour
     void OnTriggerStay(Collider other)
     {
 
-            // With stop yaw 0 and clampBusRotate 20, the accepted bus yaw runs from 70 to 110.
-            angleLeft = Mathf.Clamp(this.transform.eulerAngles.y + 90 + clampBusRotate, -360, 360);
-            angleRight = Mathf.Clamp(this.transform.eulerAngles.y + 90 - clampBusRotate, -360, 360);
+            // With stop yaw 0 and clampBusRotate 20, the accepted bus yaw runs from 70 to 110. The
+            // window is set on the turn nearest the bus's yaw, so it wraps past 360.
+            angleLeft = other.collider.transform.eulerAngles.y + Mathf.DeltaAngle(other.collider.transform.eulerAngles.y, this.transform.eulerAngles.y + 90) + clampBusRotate;
+            angleRight = other.collider.transform.eulerAngles.y + Mathf.DeltaAngle(other.collider.transform.eulerAngles.y, this.transform.eulerAngles.y + 90) - clampBusRotate;
 		
             // Aligned but moving fast: the fill drifts toward 0.75 and hovers there, so the stop
             // cannot complete while the bus is moving.

@@ -72,6 +72,13 @@ namespace UnityEngine
         public static float Round(float f) { return MathF.Round(f); }
         public static float Clamp(float value, float min, float max) { return Math.Clamp(value, min, max); }
 
+        /// <summary>The shortest turn from current to target in degrees, -180 to 180.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360;
+            return d > 180 ? d - 360 : d < -180 ? d + 360 : d;
+        }
+
         public static float MoveTowards(float current, float target, float maxDelta)
         {
             return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;

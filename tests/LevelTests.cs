@@ -96,6 +96,14 @@ public class LevelTests : Play
         Assert.Null(game.currentStop);
         Run("wait 0.3");
         Assert.Same(Stop(0).transform, game.currentStop);
+        // A stop facing 280 takes a bus at yaw 10: the window wraps past 360.
+        Run("wait 5");
+        Stop(1).transform.eulerAngles = new Vector3(0, 280, 0);
+        bus.position = new Vector3(80, 0, 0);
+        bus.eulerAngles = new Vector3(0, 10, 0);
+        bus.rigidbody.velocity = new Vector3(0, 0, 0);
+        Run("wait 2.6");
+        Assert.Same(Stop(1).transform, game.currentStop);
     }
 
     [Fact]
