@@ -20,8 +20,8 @@ public class GameButtonScript : MonoBehaviour {
 	public Panels		panels;
 	
 	
-	private MonoBehaviour 	someJS = null;
-	private GameObject 		someObject = null;
+	private MonoBehaviour 	cameraFollow = null;
+	private GameObject 		cameraObject = null;
 
 	public AudioClip		completeAudio;
 	public AudioClip 		failedAudio;
@@ -40,8 +40,8 @@ public class GameButtonScript : MonoBehaviour {
 		
 		gameManager  = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManagerScript>();
 		
-		someObject = Camera.main.gameObject;
-		someJS = someObject.GetComponent("CamSmoothFollow") as MonoBehaviour;
+		cameraObject = Camera.main.gameObject;
+		cameraFollow = cameraObject.GetComponent("CamSmoothFollow") as MonoBehaviour;
 		int rand=Random.Range(0,5);
 		if (rand==1){
 			
@@ -115,7 +115,7 @@ public class GameButtonScript : MonoBehaviour {
 	}
 
 	private void EnableCameraScript(){
-		someJS.enabled=true;
+		cameraFollow.enabled=true;
 	}
 	
 	public void PauseGame(){
@@ -124,7 +124,7 @@ public class GameButtonScript : MonoBehaviour {
 		// Cancels a pending camera re-enable from a recent resume so the camera stays off while
 		// paused.
 		CancelInvoke("EnableCameraScript");
-		someJS.enabled=false;
+		cameraFollow.enabled=false;
 		panels.audioObject.SetActive(false);
 		// HOTween is paused separately since timeScale alone may not stop its tweens.
 		Time.timeScale = 0f;
@@ -155,7 +155,7 @@ public class GameButtonScript : MonoBehaviour {
 		gameManager.gameStat = GameStatus.LevelFailed;
 		EnablePanel(panels.levelFailedPanel);
 		CancelInvoke("EnableCameraScript");
-		someJS.enabled=false;
+		cameraFollow.enabled=false;
 		panels.audioObject.SetActive(false);
 		Time.timeScale = 0f;
 		Holoville.HOTween.HOTween.Pause();
@@ -179,7 +179,7 @@ public class GameButtonScript : MonoBehaviour {
 			PlayerPrefs.SetInt(gameManager.stageNo+"LevelsCompleted",gameManager.levelNo+1);
 		}
 		CancelInvoke("EnableCameraScript");
-		someJS.enabled=false;
+		cameraFollow.enabled=false;
 		panels.audioObject.SetActive(false);
 		Time.timeScale = 0f;
 		Holoville.HOTween.HOTween.Pause();
